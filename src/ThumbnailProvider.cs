@@ -1,0 +1,76 @@
+using System;
+using System.Runtime.InteropServices;
+using System.IO;
+using System.Drawing;
+using System.Drawing.Imaging;
+
+namespace EMFPlugIn 
+{
+	/// <summary>
+	/// Stat flag 1 skips the stream name, so no name string needs freeing.
+	/// </summary>
+	[Guid("97e9072f-057f-4678-bbfc-b01249130a50"), ClassInterface(ClassInterfaceType.None), ProgId("EmfPlugIn.ThumbnailProvider"), ComVisible(true)]
+	public class ThumbnailProvider : IThumbnailProvider, IInitializeWithStream 
+	{
+		private Image.GetThumbnailImageAbort abortCallback;
+        private System.Runtime.InteropServices.ComTypes.IStream BaseStream { get; set; }
+	
+        public void Initialize(System.Runtime.InteropServices.ComTypes.IStream stream, int grfMode) {
+			this.BaseStream = stream;
+		}
+		
+        public void GetThumbnail(int cx, out IntPtr hBitmap, out WTS_ALPHATYPE bitmapType) {
+			hBitmap = IntPtr.Zero;
+			bitmapType = WTS_ALPHATYPE.WTSAT_UNKNOWN;
+			
+            try {
+				// Any failure, including a null stream or zero-size image, leaves hBitmap zero so
+				// no thumbnail shows.
+				using (Image image = Image.FromStream(this.GetStreamContents())) {
+					int width;
+					int height;
+					// The longer side gets cx and the other scales down, e.g. 400x200 with cx 256
+					// gives 256x128.
+					if (image.Width > image.Height) {
+						width = cx;
+						height = (image.Height * cx) / image.Width;
+					}
+					else {
+						height = cx;
+						width = (image.Width * cx) / image.Height;
+					}
+				
+					using (Image thumbnail = image.GetThumbnailImage(width, height, this.abortCallback, IntPtr.Zero)) {
+						using (Bitmap tempImage = new Bitmap(thumbnail)) {
+							// The returned GDI bitmap is owned by the caller; transparent pixels
+							// become white.
+							hBitmap = tempImage.GetHbitmap(System.Drawing.Color.White);
+						}
+					}
+				}
+			}
+			catch { }
+		}
+
+        private Stream GetStreamContents() {
+			if (this.BaseStream == null) 
+				return null;
+			
+			System.Runtime.InteropServices.ComTypes.STATSTG stat;
+			this.BaseStream.Stat(out stat, 1);
+			// Reads the whole stream in one call into a buffer sized from Stat.
+			byte[] buffer = new byte[stat.cbSize];
+			IntPtr num = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(ulong)));
+			try {
+				this.BaseStream.Read(buffer, buffer.Length, num);
+			}
+			finally {
+				Marshal.FreeCoTaskMem(num);
+			}
+			
+			MemoryStream mStream = new MemoryStream(buffer);
+
+			return mStream;
+		}
+	}
+}
