@@ -58,17 +58,21 @@ namespace EMFPlugIn
 			
 			System.Runtime.InteropServices.ComTypes.STATSTG stat;
 			this.BaseStream.Stat(out stat, 1);
-			// Reads the whole stream in one call into a buffer sized from Stat.
+			// Reads the whole stream into a buffer sized from Stat.
 			byte[] buffer = new byte[stat.cbSize];
+			MemoryStream mStream = new MemoryStream();
 			IntPtr num = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(ulong)));
 			try {
-				this.BaseStream.Read(buffer, buffer.Length, num);
+				do {
+					this.BaseStream.Read(buffer, buffer.Length - (int)mStream.Length, num);
+					mStream.Write(buffer, 0, Marshal.ReadInt32(num));
+				} while (Marshal.ReadInt32(num) > 0 && mStream.Length < buffer.Length);
 			}
 			finally {
 				Marshal.FreeCoTaskMem(num);
 			}
 			
-			MemoryStream mStream = new MemoryStream(buffer);
+			mStream.Position = 0;
 
 			return mStream;
 		}

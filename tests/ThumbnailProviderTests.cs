@@ -27,7 +27,7 @@ namespace EMFPlugIn.Tests
 
 		[Fact]
 		public void NoStreamOrNoPictureGivesZeroHandle() {
-			new ThumbnailProvider().GetThumbnail(256, out IntPtr hBitmap, out WTS_ALPHATYPE bitmapType);
+			new ThumbnailProvider().GetThumbnail(256, out IntPtr hBitmap, out _);
 			Assert.Equal(IntPtr.Zero, hBitmap);
 			Assert.Equal(IntPtr.Zero, Program.GetThumbnail(new byte[16], 256));
 		}

@@ -28,13 +28,13 @@ namespace Explorer
 		public static IntPtr GetThumbnail(byte[] bytes, int cx) {
 			IInitializeWithStream provider = new ThumbnailProvider();
 			provider.Initialize(new ByteStream(bytes), 0);
-			((IThumbnailProvider)provider).GetThumbnail(cx, out IntPtr hBitmap, out WTS_ALPHATYPE bitmapType);
+			((IThumbnailProvider)provider).GetThumbnail(cx, out IntPtr hBitmap, out _);
 			return hBitmap;
 		}
 	}
 
 	/// <summary>
-	/// The IStream Explorer hands the handler, over a file's bytes.
+	/// The IStream Explorer hands the handler, over a file's bytes, 100 at most a Read.
 	/// </summary>
 	public class ByteStream : IStream 
 	{
@@ -46,7 +46,7 @@ namespace Explorer
 		}
 
 		public void Read(byte[] pv, int cb, IntPtr pcbRead) {
-			int count = Math.Min(cb, this.bytes.Length - this.position);
+			int count = Math.Min(Math.Min(cb, 100), this.bytes.Length - this.position);
 			Array.Copy(this.bytes, this.position, pv, 0, count);
 			this.position += count;
 			System.Runtime.InteropServices.Marshal.WriteInt32(pcbRead, count);
