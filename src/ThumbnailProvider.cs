@@ -13,17 +13,17 @@ namespace EMFPlugIn
 	public class ThumbnailProvider : IThumbnailProvider, IInitializeWithStream 
 	{
 		private Image.GetThumbnailImageAbort abortCallback;
-        private System.Runtime.InteropServices.ComTypes.IStream BaseStream { get; set; }
+		private System.Runtime.InteropServices.ComTypes.IStream BaseStream { get; set; }
 	
-        public void Initialize(System.Runtime.InteropServices.ComTypes.IStream stream, int grfMode) {
+		public void Initialize(System.Runtime.InteropServices.ComTypes.IStream stream, int grfMode) {
 			this.BaseStream = stream;
 		}
 		
-        public void GetThumbnail(int cx, out IntPtr hBitmap, out WTS_ALPHATYPE bitmapType) {
+		public void GetThumbnail(int cx, out IntPtr hBitmap, out WTS_ALPHATYPE bitmapType) {
 			hBitmap = IntPtr.Zero;
 			bitmapType = WTS_ALPHATYPE.WTSAT_UNKNOWN;
 			
-            try {
+			try {
 				// Any failure, including a null stream or zero-size image, leaves hBitmap zero so
 				// no thumbnail shows.
 				using (Image image = Image.FromStream(this.GetStreamContents())) {
@@ -52,7 +52,7 @@ namespace EMFPlugIn
 			catch { }
 		}
 
-        private Stream GetStreamContents() {
+		private Stream GetStreamContents() {
 			if (this.BaseStream == null) 
 				return null;
 			
