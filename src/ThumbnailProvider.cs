@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.IO;
 using System.Drawing;
-using System.Drawing.Imaging;
 
 namespace EMFPlugIn 
 {
@@ -44,7 +43,7 @@ namespace EMFPlugIn
 						using (Bitmap tempImage = new Bitmap(thumbnail)) {
 							// The returned GDI bitmap is owned by the caller; transparent pixels
 							// become white.
-							hBitmap = tempImage.GetHbitmap(System.Drawing.Color.White);
+							hBitmap = tempImage.GetHbitmap(Color.White);
 						}
 					}
 				}
