@@ -60,15 +60,15 @@ namespace EMFPlugIn
 			// Reads the whole stream into a buffer sized from Stat.
 			byte[] buffer = new byte[stat.cbSize];
 			MemoryStream mStream = new MemoryStream();
-			IntPtr num = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(ulong)));
+			IntPtr bytesRead = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(ulong)));
 			try {
 				do {
-					this.BaseStream.Read(buffer, buffer.Length - (int)mStream.Length, num);
-					mStream.Write(buffer, 0, Marshal.ReadInt32(num));
-				} while (Marshal.ReadInt32(num) > 0 && mStream.Length < buffer.Length);
+					this.BaseStream.Read(buffer, buffer.Length - (int)mStream.Length, bytesRead);
+					mStream.Write(buffer, 0, Marshal.ReadInt32(bytesRead));
+				} while (Marshal.ReadInt32(bytesRead) > 0 && mStream.Length < buffer.Length);
 			}
 			finally {
-				Marshal.FreeCoTaskMem(num);
+				Marshal.FreeCoTaskMem(bytesRead);
 			}
 			
 			mStream.Position = 0;
