@@ -6,7 +6,7 @@ using System.Drawing;
 namespace EMFPlugIn 
 {
 	/// <summary>
-	/// Stat flag 1 skips the stream name, so no name string needs freeing.
+	/// Explorer's thumbnail handler for EMF files.
 	/// </summary>
 	[Guid("97e9072f-057f-4678-bbfc-b01249130a50"), ClassInterface(ClassInterfaceType.None), ProgId("EmfPlugIn.ThumbnailProvider"), ComVisible(true)]
 	public class ThumbnailProvider : IThumbnailProvider, IInitializeWithStream 
@@ -56,6 +56,7 @@ namespace EMFPlugIn
 				return null;
 			
 			System.Runtime.InteropServices.ComTypes.STATSTG stat;
+			// Stat flag 1 skips the stream name, so no name string needs freeing.
 			this.BaseStream.Stat(out stat, 1);
 			// Reads the whole stream into a buffer sized from Stat.
 			byte[] buffer = new byte[stat.cbSize];
